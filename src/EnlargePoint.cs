@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Press-and-hold control: the enlarge animation runs only while a pointer stays down on this
+/// object.
+/// </summary>
+public class EnlargePoint : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        GameManager.gameManagerInstace.gamePanel.ShowEnlargeAni();
+    }
+
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        GameManager.gameManagerInstace.gamePanel.StopEnlargeAni();
+    }
+}
