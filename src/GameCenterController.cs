@@ -7,6 +7,7 @@ public class GameCenterController : MonoBehaviour
     string userInfo;
     void Start()
     {
+        Social.localUser.Authenticate(HandleAuthenticated);
     }
 
    
@@ -17,16 +18,29 @@ public class GameCenterController : MonoBehaviour
 
     void HandleAuthenticated(bool success)
     {
+        GameCenterState = success;
+        if (success)
+        {
+            userInfo = Social.localUser.userName;
+        }
     }
 
     public bool OpenPaiHang()
     {
-        return false;
+        if (GameCenterState)
+        {
+            Social.ShowLeaderboardUI();
+        }
+        return GameCenterState;
     }
 
     public bool ReportScore(long score, string board)
     {
-        return false;
+        if (GameCenterState)
+        {
+            Social.ReportScore(score, board, HandleScoreReported);
+        }
+        return GameCenterState;
     }
 
     /// <summary>
