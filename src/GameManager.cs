@@ -68,6 +68,9 @@ public class GameManager : MonoBehaviour
         gameManagerInstace.audioManager.isAudioOff = !CommonDefine.IsOpenAudio();
         settingPanel.RefreshAudioButtonShow();
 
+        isVibrateOn = CommonDefine.IsOpenVibrate();
+        settingPanel.RefreshVibrateButtonShow();
+
         CommonDefine.InitGameData();
 
         gamePanel.ReadGameItemList();
@@ -237,7 +240,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public void ShowPromptMessage(string text, bool isError)
+    public void ShowPromptMessage(string text, bool isError = true)
     {
         promptText.text = text;
         if (isError)
