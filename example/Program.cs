@@ -1,6 +1,7 @@
 // The Unity player's part: loads the scene, runs frames at 60 per second as commands need them, and
 // turns typed commands into the touches and button presses that Unity's event system would deliver.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -60,6 +61,7 @@ public class Host
                 if (GuideBlocks && name != "guide-start")
                     return "the guide covers " + name + "\n";
                 button.onClick();
+                Player.Frame();
                 return "";
             case "tap":
                 if (GuideBlocks || gm.gameOverPanel.gameObject.activeInHierarchy)
@@ -69,6 +71,7 @@ public class Host
                 Send<IPointerDownHandler>(target, h => h.OnPointerDown(new PointerEventData { position = Input.mousePosition }));
                 Player.Frame();
                 Send<IPointerUpHandler>(target, h => h.OnPointerUp(new PointerEventData { position = Input.mousePosition }));
+                Player.Frame();
                 return "";
             case "drag":
                 if (!gm.gamePanel.gameObject.activeInHierarchy)
@@ -116,21 +119,29 @@ public class Host
             if (panel.gameObject.activeInHierarchy)
                 sb.Append("panel " + panel.GetType().Name + "\n");
         Describe(gm.promptText.transform.parent, sb);
-        if (gm.gamePanel.gameObject.activeInHierarchy)
+        foreach ((MahjongInformation tile, Vector3 p) in VisibleTiles())
         {
-            foreach (MahjongInformation tile in gm.gamePanel.mahjongList)
-            {
-                Vector3 p = Camera.main.WorldToScreenPoint(tile.transform.position);
-                if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height)
-                    continue;
-                if (Physics.Raycast(Camera.main.ScreenPointToRay(p), out RaycastHit hit) && hit.transform == tile.transform)
-                {
-                    Material m = gm.gamePanel.mahjongMaterialList.Find(x => x.color.r == tile.thisMeshRender.material.color.r);
-                    sb.Append($"tile {tile.name} {m?.name} {Math.Round(p.x)} {Math.Round(p.y)}\n");
-                }
-            }
+            Material m = gm.gamePanel.mahjongMaterialList.Find(x => x.color.r == tile.thisMeshRender.material.color.r);
+            sb.Append($"tile {tile.name} {m?.name} {Math.Round(p.x)} {Math.Round(p.y)}\n");
         }
         return sb.ToString();
+    }
+
+    /// <summary>Each tile that a tap on its own screen point would hit, with that point.</summary>
+    public List<(MahjongInformation tile, Vector3 point)> VisibleTiles()
+    {
+        List<(MahjongInformation, Vector3)> list = new List<(MahjongInformation, Vector3)>();
+        if (!gm.gamePanel.gameObject.activeInHierarchy)
+            return list;
+        foreach (MahjongInformation tile in gm.gamePanel.mahjongList)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(tile.transform.position);
+            p = new Vector3((float)Math.Round(p.x), (float)Math.Round(p.y), p.z);
+            if (p.z > 0 && p.x >= 0 && p.y >= 0 && p.x <= Screen.width && p.y <= Screen.height
+                && Physics.Raycast(Camera.main.ScreenPointToRay(p), out RaycastHit hit) && hit.transform == tile.transform)
+                list.Add((tile, p));
+        }
+        return list;
     }
 
     static void Describe(Transform t, StringBuilder sb)
