@@ -26,6 +26,25 @@ public class GameTests
         }
     }
 
+    [Fact]
+    public void EveryLevelCanBeClearedInTimeAndGrowsHarder()
+    {
+        using (Game g = new Game())
+        {
+            int previousOrder = 2;
+            foreach (var level in g.panel.levelItemList)
+            {
+                Assert.Equal(7, level.Count);
+                Assert.InRange(level[0], previousOrder, 6);
+                Assert.Equal(0, level[0] * level[0] * 6 % level[1]);
+                Assert.True(level[3] < level[4] && level[4] < level[5] && level[5] <= level[6]);
+                Assert.InRange(level[6], level[0] * level[0] * 6, level[0] * level[0] * 9);
+                previousOrder = level[0];
+            }
+            Assert.Equal(new[] { 2, 2 }, g.panel.levelItemList[0].Take(2));
+        }
+    }
+
     [Theory]
     [InlineData(18, "unlock", 3)]
     [InlineData(19, "unlock", 2)]
@@ -180,6 +199,10 @@ public class GameTests
             Assert.False(g.gm.gameOverPanel.gameObject.activeSelf);
             g.Do("wait 3.5");
             Assert.True(g.gm.gameOverPanel.loseGroupGo.activeSelf);
+            Assert.Contains("currentActivity.ShowInteractionAd()", g.log.ToString());
+            Quaternion hand = g.panel.clockSecendHandTra.localRotation;
+            g.Do("wait 0.5");
+            Assert.Equal(hand, g.panel.clockSecendHandTra.localRotation);
             Assert.False(g.gm.gameOverPanel.passGroupGo.activeSelf);
             Assert.Contains(g.effects.oneShots, c => c.name == "fail");
             Assert.Equal(0, CommonDefine.GetTotalScoreInRank());
