@@ -384,11 +384,11 @@ public class CommonDefine
     /// <returns>min到max闭区间之间的一个非均匀随机取得数</returns>
     public static int RandomWeightHit(int min, int max, float weight = 1.0f)
     {
-        long totalWeight = 0;
+        double totalWeight = 0;
         //算权重的和
         for (int i = min; i <= max; i++)
         {
-            totalWeight += (long)Math.Pow(i, weight);
+            totalWeight += Math.Pow(i, weight);
         }
         //每个数的权重除以总和,换算成随机这部分所占比例.再存入数组里面.
         double[] increment = new double[max - min + 1];
