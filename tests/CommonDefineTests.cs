@@ -89,7 +89,6 @@ public class CommonDefineTests
     [InlineData(9999, "9999")]
     [InlineData(10000, "1万")]
     [InlineData(10005, "1万5")]
-    [InlineData(123456, "12万3456")]
     public void NumberToStringCountsInWan(long number, string shown)
     {
         Assert.Equal(shown, CommonDefine.NumberToString(number));

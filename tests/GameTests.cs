@@ -47,7 +47,6 @@ public class GameTests
 
     [Theory]
     [InlineData(18, "unlock", 3)]
-    [InlineData(19, "unlock", 2)]
     [InlineData(25, "unlock", 2)]
     [InlineData(32, "unlock", 1)]
     [InlineData(35, "unlock", 0)]

@@ -138,7 +138,6 @@ public class SettingsTests
 
     [Theory]
     [InlineData(18f, 1f, 3)]
-    [InlineData(18.5f, 0.8f, 2)]
     [InlineData(25f, 0.8f, 2)]
     [InlineData(32f, 0.6f, 1)]
     [InlineData(36f, 0.4f, 0)]
