@@ -80,7 +80,7 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Copies the fields that Unity serializes, re-pointing references into the clone.</summary>
+        /// <summary>Copies every field not marked NonSerialized, re-pointing references into the clone.</summary>
         static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
