@@ -122,7 +122,7 @@ public class Host
         foreach ((MahjongInformation tile, Vector3 p) in VisibleTiles())
         {
             Material m = gm.gamePanel.mahjongMaterialList.Find(x => x.color.r == tile.thisMeshRender.material.color.r);
-            sb.Append($"tile {tile.name} {m?.name} {Math.Round(p.x)} {Math.Round(p.y)}\n");
+            sb.Append($"tile {tile.name} {m?.name} {p.x} {p.y}\n");
         }
         return sb.ToString();
     }
