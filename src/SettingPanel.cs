@@ -169,6 +169,7 @@ public class SettingPanel : MonoBehaviour
         GameManager.gameManagerInstace.audioManager.PlaybuttonAudio();
         if (GameManager.gameManagerInstace.gameState != enGameStatus.Idel)
         {
+            GameManager.gameManagerInstace.StopGameTimeCutDownAni();
             GameManager.gameManagerInstace.gamePanel.gameObject.SetActive(false);
             GameManager.gameManagerInstace.startPanel.gameObject.SetActive(true);
             GameManager.gameManagerInstace.startPanel.ShowTitleAni();

@@ -276,6 +276,17 @@ public class GameTests
             g.Do("click next");
             Assert.Equal(2, CommonDefine.GetCurrentLevel());
             Assert.Same(g.panel.levelItemList[1], g.panel.currentLevelConfigData);
+            // Home from a running level stops its clock; a level started afterwards still runs out.
+            g.Do("click settings");
+            g.Do("wait 0.5");
+            g.Do("click home");
+            g.Do("wait 40");
+            Assert.False(g.gm.gameOverPanel.gameObject.activeSelf);
+            Assert.DoesNotContain(g.effects.oneShots, c => c.name == "fail");
+            Assert.False(PlayerPrefs.HasKey("LevelRecordKey2"));
+            g.Do("click level 2");
+            g.Do("wait 40");
+            Assert.True(g.gm.gameOverPanel.loseGroupGo.activeSelf);
         }
         using (Game g = new Game())
         {
