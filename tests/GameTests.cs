@@ -126,9 +126,10 @@ public class GameTests
             g.Do("wait 0.1");
             var visible = g.host.VisibleTiles().Select(v => v.tile).ToList();
             MahjongInformation a = visible[0];
-            MahjongInformation other = visible.First(t => t.thisMeshRenderIndex != a.thisMeshRenderIndex);
             g.Tap(a);
             g.Do("wait 0.6");
+            // The grown tile can hide a neighbour, so the other kind is picked from what is still visible.
+            MahjongInformation other = g.host.VisibleTiles().Select(v => v.tile).First(t => t.thisMeshRenderIndex != a.thisMeshRenderIndex);
             Assert.Equal("1/3", g.panel.currentCompletionRateMahjongText.text);
             Assert.Equal(g.panel.mahjongSpriteList[a.thisMeshRenderIndex], g.panel.currentMahjongImg.sprite);
             Assert.Equal(3f, a.transform.localScale.x, 3);
