@@ -28,7 +28,7 @@ public class AdmobController
     private void LoadBannerAd ()
     {
         AdSize adSize = AdSize.GetCurrentOrientationAnchoredAdaptiveBannerAdSizeWithWidth(AdSize.FullWidth);
-        BannerView bannerView = new BannerView(adUnitIds[enAdType.Banner], adSize, AdPosition.Bottom);
+        bannerView = new BannerView(adUnitIds[enAdType.Banner], adSize, AdPosition.Bottom);
         AdRequest request = new AdRequest.Builder().Build();
         // Load the banner with the request.
         bannerView.LoadAd(request);
@@ -130,6 +130,10 @@ public class AdmobController
         }
         else
         {
+            if (doNoRewardVedioAd != null)
+            {
+                doNoRewardVedioAd();
+            }
             LoadRewardBasedVideoAd();
             return false;
         }
@@ -165,6 +169,7 @@ public class AdmobController
     public void HandlerOnInterstitialAdClosed(object sender, EventArgs args)
     {
         Debug.Log("-----------------HandlerOnInterstitialAdClosed");
+        interstitialAd.Destroy();
         LoadinterstitialAd();
     }
     #endregion

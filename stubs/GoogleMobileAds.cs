@@ -64,6 +64,12 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() => loaded;
 
+        public void Destroy()
+        {
+            Debug.Log("GoogleMobileAds " + GetType().Name + " destroyed");
+            loaded = false;
+        }
+
         public void Show()
         {
             if (!loaded)
