@@ -479,8 +479,8 @@ public class CommonDefine
     public static string NumberToString(long number)
     {
         string str = number.ToString();
-        // E.g. 123456 gives "12万3456", 120000 gives "12万". The remainder is not zero-padded, so
-        // 10005 gives "1万5". Values below 10000, including negatives, print unchanged.
+        // E.g. 123456 gives "12万3456", 120000 gives "12万", 10005 gives "1万0005". Values below
+        // 10000, including negatives, print unchanged.
         if (number >= 10000)
         {
             int wan = (int)(number / 10000);
@@ -488,7 +488,7 @@ public class CommonDefine
             str = wan + "万";
             if (ten != 0)
             {
-                str += ten;
+                str += ten.ToString("D4");
             }
         }
         return str;

@@ -88,7 +88,7 @@ public class CommonDefineTests
     [Theory]
     [InlineData(9999, "9999")]
     [InlineData(10000, "1万")]
-    [InlineData(10005, "1万5")]
+    [InlineData(10005, "1万0005")]
     public void NumberToStringCountsInWan(long number, string shown)
     {
         Assert.Equal(shown, CommonDefine.NumberToString(number));
