@@ -164,7 +164,7 @@ public class AudioManager : MonoBehaviour
     {
         if (GameManager.gameManagerInstace.isMusicOn)
         {
-            // Plays whatever clip is already assigned; startBgMusic is not set here.
+            musicAudioSource.clip = startBgMusic;
             musicAudioSource.Play();
         }
         else
