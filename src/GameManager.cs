@@ -46,8 +46,8 @@ public class GameManager : MonoBehaviour
 
     private void Awake()
     {
-        // -1 is Unity's SleepTimeout.NeverSleep, so the screen stays on during timed play.
-        Screen.sleepTimeout = -1;
+        // The screen stays on during timed play.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         if (gameManagerInstace == null)
         {
@@ -87,7 +87,7 @@ public class GameManager : MonoBehaviour
         // later manager instance starts.
         if (!isGameInit)
         {
-            Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", enChannelId.a4399.ToString());
+            Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", CommonDefine.channelId.ToString());
 
             AdController.adControllerInsta.InitAd(enSDKType.CSJ, enAdType.Interstitial, "YOUR_CSJ_APP_ID", "YOUR_CSJ_AD_SLOT_ID");
 

@@ -242,7 +242,7 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
 
         totalMahjongCount = jieCount * jieCount * 6;
 
-        cameraPosZNormal = -jieCount * 0.48f * 3f;
+        cameraPosZNormal = -jieCount * mahjongWidth * 3f;
 
         sceneCameraTra.localPosition = new Vector3(sceneCameraTra.localPosition.x, sceneCameraTra.localPosition.y, cameraPosZNormal);
 

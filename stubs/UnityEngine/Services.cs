@@ -24,6 +24,11 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public static class Input
     {
         /// <summary>The pointer in screen pixels; the host moves it.</summary>
