@@ -48,7 +48,7 @@ public class CommonDefine
     public static void InitGameData()
     {
         // Only the presence of isShowAdKey counts; its stored value is never read.
-        isShowAd = PlayerPrefs.HasKey(isShowAdKey) ? false : true;
+        isShowAd = !PlayerPrefs.HasKey(isShowAdKey);
     }
 
     #region 存储 读取 声音震动音乐等 开关相关功能
@@ -313,10 +313,9 @@ public class CommonDefine
     /// </summary>
     public static Vector3 GetCanvasPosition(Canvas canvas, Vector3 screenPosition)
     {
-        Vector2 localPosition = Vector2.one;
         // The null camera fits a Screen Space Overlay canvas. The Vector2 result is returned with
         // z = 0.
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, screenPosition, null, out localPosition);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, screenPosition, null, out Vector2 localPosition);
         return localPosition;
     }
     #region 随机相关
@@ -330,8 +329,7 @@ public class CommonDefine
         // Seeded from a new Guid each call, so calls in quick succession get different seeds.
         System.Random random = new System.Random(Guid.NewGuid().GetHashCode());
         // max must be below int.MaxValue: max + 1 would wrap and Next would throw.
-        int result = random.Next(min, max + 1); //这个函数从前开后闭,所以为了兼容风格,所以把开区间转闭区间了.
-        return result;
+        return random.Next(min, max + 1); //这个函数从前开后闭,所以为了兼容风格,所以把开区间转闭区间了.
     }
 
     /// <summary>

@@ -277,7 +277,7 @@ public class GameManager : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        promptText.transform.gameObject.SetActive(false);
+        promptText.gameObject.SetActive(false);
         promptCoroutine = null;
     }
 

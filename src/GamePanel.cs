@@ -294,7 +294,6 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
                 tep.gameObject.name = "Forward" + i;
 
                 #region 新手引导相关
-                CommonDefine.GetGuideCount();
                 if (!CommonDefine.IsGuideFinished() && CommonDefine.currentLevel == 1)
                 {
                     if(guideClickFirstTra == null)
@@ -415,7 +414,6 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
     {
         //根据三种麻将分组
         int levelGroupNum = jieCount * jieCount * 6 / currentLevelConfigData[1];
-        int tempIndex = 0;
         for (int i = 0; i < levelGroupNum; i++)
         {
             Transform rubikTraTep = Instantiate(rubikTraPrefeb, rubikTra);
@@ -423,8 +421,7 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
             rubikTraTep.localRotation = Quaternion.identity;
 
             mahjongGroupTraList.Add(rubikTraTep);
-            rubikTraTep.gameObject.name = "Group" + tempIndex;
-            tempIndex++;
+            rubikTraTep.gameObject.name = "Group" + i;
         }
         //重新打乱所有麻将
         SetMahjongGroup();
@@ -514,9 +511,9 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
         {
             Debug.Log("CommonDefine.guideShowCount = " + CommonDefine.GetGuideCount());
-            if ((isGuideShowOn && CommonDefine.GetGuideCount() == 0 && hit.transform != guideClickFirstTra))
+            if (isGuideShowOn && CommonDefine.GetGuideCount() == 0 && hit.transform != guideClickFirstTra)
                 return;
-            if ((isGuideShowOn && CommonDefine.GetGuideCount() == 1 && hit.transform != guideClickSecendTra))
+            if (isGuideShowOn && CommonDefine.GetGuideCount() == 1 && hit.transform != guideClickSecendTra)
                 return;
 
             GameManager.gameManagerInstace.audioManager.PlayMahjongTouchAudio();
@@ -586,15 +583,14 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         if (currentControlMahjongList.Count == currentLevelConfigData[1])
         {
             GameManager.gameManagerInstace.audioManager.PlayDestroyMahjongAudio();
-            int tep = currentControlMahjongList.Count;
             foreach (MahjongInformation temp in currentControlMahjongList)
             {
                 temp.gameObject.SetActive(false);
                 mahjongList.Remove(temp);
             }
-            GameManager.gameManagerInstace.ShowPromptMessage("+" + tep.ToString(), false);
+            GameManager.gameManagerInstace.ShowPromptMessage("+" + currentControlMahjongList.Count.ToString(), false);
 
-            currentScore += tep;
+            currentScore += currentControlMahjongList.Count;
             currentScoreText.text = "得分: " + currentScore.ToString();
             currentScoreText.transform.DOShakeScale(0.5f, 0.8f, 0, 90, true);
 

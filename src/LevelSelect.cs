@@ -57,12 +57,12 @@ public class LevelSelect : MonoBehaviour
         if(record < thisLevelConfigData[6])
         {
             RecordTimeText.text = thisLevelRecord.ToString() + "s";
-            RecordTimeText.transform.gameObject.SetActive(true);
+            RecordTimeText.gameObject.SetActive(true);
             image.sprite = UnLockSprite;
         }
         else
         {
-            RecordTimeText.transform.gameObject.SetActive(false);
+            RecordTimeText.gameObject.SetActive(false);
             image.sprite = lockSprite;
         }
     }

@@ -32,13 +32,13 @@ public class SettingPanel : MonoBehaviour
         settingGroupMoveTween.SetAutoKill(false);
         settingGroupMoveTween.Pause();
 
-        buttonXianShiTween = DOTween.To(() => { return xianShiCount; }, x => xianShiCount = x, settingGroupGoList.Count + 0f, 0.4f);
+        buttonXianShiTween = DOTween.To(() => xianShiCount, x => xianShiCount = x, settingGroupGoList.Count + 0f, 0.4f);
         buttonXianShiTween.SetAutoKill(false);
         buttonXianShiTween.Pause();
 
         settingGroupBgImg.GetComponent<RectTransform>().sizeDelta = new Vector2(156, 170 * settingGroupGoList.Count);
         settingGroupBgImg.fillAmount = 0f;
-        settingGroupBgXianShiTween = DOTween.To(() => { return settingGroupBgImg.fillAmount; }, a => settingGroupBgImg.fillAmount = a, 1f, 0.4f);
+        settingGroupBgXianShiTween = DOTween.To(() => settingGroupBgImg.fillAmount, a => settingGroupBgImg.fillAmount = a, 1f, 0.4f);
         settingGroupBgXianShiTween.SetAutoKill(false);
         settingGroupBgXianShiTween.Pause();
     }
