@@ -34,7 +34,7 @@ public class AdmobController
         bannerView.LoadAd(request);
         
     }
-    private void LoadinterstitialAd()
+    private void LoadInterstitialAd()
     {
         // Initialize an InterstitialAd.
         this.interstitialAd = new InterstitialAd(adUnitIds[enAdType.Interstitial]);
@@ -72,7 +72,7 @@ public class AdmobController
                 LoadBannerAd();
                 break;
             case enAdType.Interstitial:
-                LoadinterstitialAd();
+                LoadInterstitialAd();
                 break;
             case enAdType.Rewarded:
                 // Get singleton reward based video ad reference.
@@ -170,7 +170,7 @@ public class AdmobController
     {
         Debug.Log("-----------------HandlerOnInterstitialAdClosed");
         interstitialAd.Destroy();
-        LoadinterstitialAd();
+        LoadInterstitialAd();
     }
     #endregion
     #region admob奖励视频回调

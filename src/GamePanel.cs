@@ -79,7 +79,7 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
 
     private float pointDownTime;
 
-    private float tempAngle;//为了避免底部由于上方偏移而产生的细节变化
+    private float rubikOffsetAngle;//为了避免底部由于上方偏移而产生的细节变化
 
     #region 视角切换
     private int adjustIndex = 1;
@@ -217,16 +217,16 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         {
             return;
         }
-        string[] lines1 = gameConfigData.text.Split(new string[] { "\r\n" }, System.StringSplitOptions.None);
-        foreach (string level in lines1)
+        string[] lines = gameConfigData.text.Split(new string[] { "\r\n" }, System.StringSplitOptions.None);
+        foreach (string level in lines)
         {
-            List<int> singleLeveList = new List<int>();
+            List<int> singleLevelList = new List<int>();
             string[] dataString = level.Split(',');
             for (int i = 0; i < dataString.Length; i++)
             {
-                singleLeveList.Add(int.Parse(dataString[i]));
+                singleLevelList.Add(int.Parse(dataString[i]));
             }
-            levelItemList.Add(singleLeveList);
+            levelItemList.Add(singleLevelList);
         }
     }
 
@@ -246,9 +246,9 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
 
         sceneCameraTra.localPosition = new Vector3(sceneCameraTra.localPosition.x, sceneCameraTra.localPosition.y, cameraPosZNormal);
 
-        tempAngle = Mathf.Atan(0.08680555f);
+        rubikOffsetAngle = Mathf.Atan(0.08680555f);
 
-        float move = Mathf.Abs(cameraPosZNormal * Mathf.Tan(tempAngle));
+        float move = Mathf.Abs(cameraPosZNormal * Mathf.Tan(rubikOffsetAngle));
 
         rubikTraHolder.localPosition = new Vector3(0, move, 0);
       
@@ -288,19 +288,19 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         {
             for (float b = posY; b < jieCount * mahjongWidth * 0.5f; b = b + mahjongWidth)
             {
-                MahjongInformation tep = Instantiate(mahjongPrefeb, rubikTra);
-                tep.transform.localPosition = new Vector3(a, b, posZ);
-                tep.transform.localRotation = Quaternion.Euler(-90, -90, 0);
-                tep.gameObject.name = "Forward" + i;
+                MahjongInformation mahjong = Instantiate(mahjongPrefeb, rubikTra);
+                mahjong.transform.localPosition = new Vector3(a, b, posZ);
+                mahjong.transform.localRotation = Quaternion.Euler(-90, -90, 0);
+                mahjong.gameObject.name = "Forward" + i;
 
                 #region 新手引导相关
                 if (!CommonDefine.IsGuideFinished() && CommonDefine.currentLevel == 1)
                 {
                     if(guideClickFirstTra == null)
-                        ShowFirstGuideAni(tep.transform);
+                        ShowFirstGuideAni(mahjong.transform);
                 }
                 #endregion
-                mahjongList.Add(tep);
+                mahjongList.Add(mahjong);
                 i++;
             }
         }
@@ -316,11 +316,11 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         {
             for (float b = posY; b < jieCount * mahjongWidth * 0.5f; b = b + mahjongWidth)
             {
-                MahjongInformation tep = Instantiate(mahjongPrefeb, rubikTra);
-                tep.transform.localPosition = new Vector3(a, b, posZ);
-                tep.transform.localRotation = Quaternion.Euler(-90, 90, 0);
-                mahjongList.Add(tep);
-                tep.gameObject.name = "Back" + i;
+                MahjongInformation mahjong = Instantiate(mahjongPrefeb, rubikTra);
+                mahjong.transform.localPosition = new Vector3(a, b, posZ);
+                mahjong.transform.localRotation = Quaternion.Euler(-90, 90, 0);
+                mahjongList.Add(mahjong);
+                mahjong.gameObject.name = "Back" + i;
                 i++;
             }
         }
@@ -336,11 +336,11 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         {
             for (float b = posZ; b < jieCount * mahjongWidth * 0.5f; b = b + mahjongWidth)
             {
-                MahjongInformation tep = Instantiate(mahjongPrefeb, rubikTra);
-                tep.transform.localPosition = new Vector3(a, posY, b);
-                tep.transform.localRotation = Quaternion.Euler(0, 0, -90);
-                mahjongList.Add(tep);
-                tep.gameObject.name = "up" + i;
+                MahjongInformation mahjong = Instantiate(mahjongPrefeb, rubikTra);
+                mahjong.transform.localPosition = new Vector3(a, posY, b);
+                mahjong.transform.localRotation = Quaternion.Euler(0, 0, -90);
+                mahjongList.Add(mahjong);
+                mahjong.gameObject.name = "up" + i;
 
                 i++;
             }
@@ -357,11 +357,11 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         {
             for (float b = posZ; b < jieCount * mahjongWidth * 0.5f; b = b + mahjongWidth)
             {
-                MahjongInformation tep = Instantiate(mahjongPrefeb, rubikTra);
-                tep.transform.localPosition = new Vector3(a, posY, b);
-                tep.transform.localRotation = Quaternion.Euler(0, 0, 90);
-                mahjongList.Add(tep);
-                tep.gameObject.name = "Down" + i;
+                MahjongInformation mahjong = Instantiate(mahjongPrefeb, rubikTra);
+                mahjong.transform.localPosition = new Vector3(a, posY, b);
+                mahjong.transform.localRotation = Quaternion.Euler(0, 0, 90);
+                mahjongList.Add(mahjong);
+                mahjong.gameObject.name = "Down" + i;
                 i++;
             }
         }
@@ -378,11 +378,11 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         {
             for (float b = posZ; b >= -jieCount * mahjongWidth * 0.5f; b = b - mahjongWidth)
             {
-                MahjongInformation tep = Instantiate(mahjongPrefeb, rubikTra);
-                tep.transform.localPosition = new Vector3(posX, a, b);
-                tep.transform.localRotation = Quaternion.Euler(-90, 0, 0);
-                mahjongList.Add(tep);
-                tep.gameObject.name = "Left" + i;
+                MahjongInformation mahjong = Instantiate(mahjongPrefeb, rubikTra);
+                mahjong.transform.localPosition = new Vector3(posX, a, b);
+                mahjong.transform.localRotation = Quaternion.Euler(-90, 0, 0);
+                mahjongList.Add(mahjong);
+                mahjong.gameObject.name = "Left" + i;
 
                 i++;
             }
@@ -399,11 +399,11 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         {
             for (float b = posZ; b >= -jieCount * mahjongWidth * 0.5f; b = b - mahjongWidth)
             {
-                MahjongInformation tep = Instantiate(mahjongPrefeb, rubikTra);
-                tep.transform.localPosition = new Vector3(posX, a, b);
-                tep.transform.localRotation = Quaternion.Euler(-90, 0, 180);
-                mahjongList.Add(tep);
-                tep.gameObject.name = "Left" + i;
+                MahjongInformation mahjong = Instantiate(mahjongPrefeb, rubikTra);
+                mahjong.transform.localPosition = new Vector3(posX, a, b);
+                mahjong.transform.localRotation = Quaternion.Euler(-90, 0, 180);
+                mahjongList.Add(mahjong);
+                mahjong.gameObject.name = "Left" + i;
                 i++;
             }
         }
@@ -416,12 +416,12 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         int levelGroupNum = jieCount * jieCount * 6 / currentLevelConfigData[1];
         for (int i = 0; i < levelGroupNum; i++)
         {
-            Transform rubikTraTep = Instantiate(rubikTraPrefeb, rubikTra);
-            rubikTraTep.localPosition = Vector3.zero;
-            rubikTraTep.localRotation = Quaternion.identity;
+            Transform groupTra = Instantiate(rubikTraPrefeb, rubikTra);
+            groupTra.localPosition = Vector3.zero;
+            groupTra.localRotation = Quaternion.identity;
 
-            mahjongGroupTraList.Add(rubikTraTep);
-            rubikTraTep.gameObject.name = "Group" + i;
+            mahjongGroupTraList.Add(groupTra);
+            groupTra.gameObject.name = "Group" + i;
         }
         //重新打乱所有麻将
         SetMahjongGroup();
@@ -434,14 +434,14 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         int tempIndex = 0;
         for (int i = 0; i < mahjongGroupTraList.Count; i++)
         {
-            List<MahjongInformation> mahjongGroupTep = new List<MahjongInformation>();
+            List<MahjongInformation> mahjongGroup = new List<MahjongInformation>();
             for (int j = 0; j < currentLevelConfigData[1]; j++)
             {
                 mahjongList[tempIndex].transform.SetParent(mahjongGroupTraList[i]);
-                mahjongGroupTep.Add(mahjongList[tempIndex]);
+                mahjongGroup.Add(mahjongList[tempIndex]);
                 tempIndex++;
             }
-            mahjongGroupList.Add(mahjongGroupTep);
+            mahjongGroupList.Add(mahjongGroup);
         }
         SetMahjongMaterial();
     }
@@ -518,16 +518,16 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
 
             GameManager.gameManagerInstace.audioManager.PlayMahjongTouchAudio();
 
-            MahjongInformation tepScript = hit.transform.GetComponent<MahjongInformation>();
+            MahjongInformation hitMahjong = hit.transform.GetComponent<MahjongInformation>();
 
             if (currentControlMahjongList.Count > 0)
             {
-                if (currentControlMahjongList.Contains(tepScript))
+                if (currentControlMahjongList.Contains(hitMahjong))
                     return;
-                if (currentControlMahjongList[0].thisMeshRenderIndex == tepScript.thisMeshRenderIndex)
+                if (currentControlMahjongList[0].thisMeshRenderIndex == hitMahjong.thisMeshRenderIndex)
                 {
-                    currentControlMahjongList.Add(tepScript);
-                    tepScript.ShowMahjongScaleTween();
+                    currentControlMahjongList.Add(hitMahjong);
+                    hitMahjong.ShowMahjongScaleTween();
                 }
                 else
                 {
@@ -536,24 +536,24 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
                         temp.StopMahjongScaleTween();
                     }
                     currentControlMahjongList.Clear();
-                    currentControlMahjongList.Add(tepScript);
-                    tepScript.ShowMahjongScaleTween();
+                    currentControlMahjongList.Add(hitMahjong);
+                    hitMahjong.ShowMahjongScaleTween();
                 }
                                
                 if(isGuideShowOn && CommonDefine.GetGuideCount()==1 && hit.transform == guideClickSecendTra)
                 {
-                    FinishSecendGuidAni();
+                    FinishSecendGuideAni();
                 }
             }
             else
             {
-                tepScript.ShowMahjongScaleTween();
-                currentControlMahjongList.Add(tepScript);
+                hitMahjong.ShowMahjongScaleTween();
+                currentControlMahjongList.Add(hitMahjong);
                 ShowCurrentCompletionRateMahjong();
 
                 if (isGuideShowOn && CommonDefine.GetGuideCount() == 0 && hit.transform == guideClickFirstTra)
                 {
-                    FinishFirstGiudeAni();
+                    FinishFirstGuideAni();
                 }
             }
             RefreshCurrentCompletionRate();
@@ -716,16 +716,16 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
     
    
     #region 缩放相机距离
-    private IEnumerator EnLargeAni()
+    private IEnumerator EnlargeAni()
     {
-        Vector3 temp = sceneCameraTra.localPosition;
+        Vector3 cameraPosTemp = sceneCameraTra.localPosition;
         Vector3 rubikPosTemp = rubikTraHolder.localPosition;
         do
         {
             yield return new WaitForEndOfFrame();
-            temp.z = Mathf.Lerp(temp.z, cameraPosZMin, Time.deltaTime * cameraMoveSpeed);
-            rubikPosTemp.y = Mathf.Lerp(rubikPosTemp.y, Mathf.Abs(temp.z) * Mathf.Tan(tempAngle), Time.deltaTime * cameraMoveSpeed);
-            sceneCameraTra.localPosition = temp;
+            cameraPosTemp.z = Mathf.Lerp(cameraPosTemp.z, cameraPosZMin, Time.deltaTime * cameraMoveSpeed);
+            rubikPosTemp.y = Mathf.Lerp(rubikPosTemp.y, Mathf.Abs(cameraPosTemp.z) * Mathf.Tan(rubikOffsetAngle), Time.deltaTime * cameraMoveSpeed);
+            sceneCameraTra.localPosition = cameraPosTemp;
             rubikTraHolder.localPosition = rubikPosTemp;
         } while (sceneCameraTra.localPosition.z < cameraPosZMin);
     }
@@ -737,7 +737,7 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         GameManager.gameManagerInstace.audioManager.PlayEnlargeNarrowAudio();
         if (enlargeCor != null)
             StopCoroutine(enlargeCor);
-        enlargeCor = StartCoroutine(EnLargeAni());
+        enlargeCor = StartCoroutine(EnlargeAni());
     }
     public void StopEnlargeAni()
     {
@@ -746,14 +746,14 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
     }
     private IEnumerator NarrowAni()
     {
-        Vector3 temp = sceneCameraTra.localPosition;
+        Vector3 cameraPosTemp = sceneCameraTra.localPosition;
         Vector3 rubikPosTemp = rubikTraHolder.localPosition;
         do
         {
             yield return new WaitForEndOfFrame();
-            temp.z = Mathf.Lerp(temp.z, cameraPosZMax, Time.deltaTime * cameraMoveSpeed);
-            rubikPosTemp.y = Mathf.Lerp(rubikPosTemp.y, Mathf.Abs(temp.z) * Mathf.Tan(tempAngle), Time.deltaTime * cameraMoveSpeed);
-            sceneCameraTra.localPosition = temp;
+            cameraPosTemp.z = Mathf.Lerp(cameraPosTemp.z, cameraPosZMax, Time.deltaTime * cameraMoveSpeed);
+            rubikPosTemp.y = Mathf.Lerp(rubikPosTemp.y, Mathf.Abs(cameraPosTemp.z) * Mathf.Tan(rubikOffsetAngle), Time.deltaTime * cameraMoveSpeed);
+            sceneCameraTra.localPosition = cameraPosTemp;
             rubikTraHolder.localPosition = rubikPosTemp;
         } while (sceneCameraTra.localPosition.z > cameraPosZMax);
     }
@@ -824,7 +824,7 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         GameManager.gameManagerInstace.guidePanel.guideHandImg.transform.localPosition = new Vector3(posX, posY, 0);
     }
 
-    private void FinishFirstGiudeAni()
+    private void FinishFirstGuideAni()
     {
         CommonDefine.SaveGuideCount(1);
 
@@ -879,7 +879,7 @@ public class GamePanel : MonoBehaviour,IPointerDownHandler,IBeginDragHandler,IDr
         GameManager.gameManagerInstace.guidePanel.guideHandImg.transform.localPosition = new Vector3(posX, posY, 0);
     }
 
-    private void FinishSecendGuidAni()
+    private void FinishSecendGuideAni()
     {
         CommonDefine.SaveGuideCount(2);
         GameManager.gameManagerInstace.guidePanel.gameObject.SetActive(false);
